@@ -104,7 +104,7 @@ public class PlatformController : MonoBehaviour
             myTris[i + 6 * widthCount +2] = i / 3 + 1 + 2 * widthCount +2;
             
             myTris[i + 9 * widthCount ] = myVec3s.Length -9;
-            myTris[i + 9 * widthCount +1] = i / 3 + widthCount +1 + 2 * widthCount +2;
+            myTris[i + 9 * widthCount +1] = i / 3 + widthCount +2 + 2 * widthCount +2;
             myTris[i + 9 * widthCount +2] = i / 3 + widthCount + 2 * widthCount +3;
         }
         //侧面两个面
