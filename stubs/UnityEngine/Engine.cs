@@ -39,8 +39,10 @@ namespace UnityEngine
         /// and the game goes on, as in Unity.</summary>
         internal static void Send(Component target, string message, object argument = null)
         {
+            if (!(target is MonoBehaviour))
+                return;
             var method = target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (!(target is MonoBehaviour) || method == null)
+            if (method == null)
                 return;
             try
             {
