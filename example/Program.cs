@@ -228,10 +228,10 @@ public class Host
     public string Screen()
     {
         var ui = Canvas.GetComponent<UIController>();
-        var rings = Controller.GetComponentsInChildren<BoxCollider>().Select(gap => gap.transform.position.y).ToArray();
+        var rings = Controller.GetComponentsInChildren<BoxCollider>();
         return $"score {Canvas.GetComponentInChildren<Text>().text} | best \"{ui.bestP.GetComponent<Text>().text}\" {Shows(ui.bestP)}"
             + $" | die screen {Shows(ui.screen)} | yaw {Controller.transform.eulerAngles.y:0.#} | ball {Ball.transform.position.y:0.##}"
-            + $" | camera {Camera.transform.position.y:0.###} | rings {rings.Length}, lowest {Mathf.Min(rings):0.##}"
+            + $" | camera {Camera.transform.position.y:0.###} | rings {rings.Length}, lowest {Controller.GetComponent<GameController>().FindMinPos():0.##}"
             + $" | pop-ups {Canvas.GetComponentsInChildren<PPController>().Length + Canvas.GetComponentsInChildren<LBQController>().Length}"
             + $" | splashes {Controller.GetComponentsInChildren<Transform>().Count(t => t.name == "Tuya(Clone)")} | timeScale {Time.timeScale}";
     }
