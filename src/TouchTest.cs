@@ -54,8 +54,8 @@ public class TouchTest : MonoBehaviour
         //判断手指离开
         if (Input.touchCount > 0)
         {
-            // Lifting the finger resets to idle, so turning lasts only while the drag continues.
-            if (Input.GetTouch(0).phase == TouchPhase.Ended)
+            // Lifting the finger or a canceled touch resets to idle, so turning lasts only while the drag continues.
+            if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
             {
                 moveDir = TouchMoveDir.idle;
             }

@@ -60,10 +60,14 @@ public class GameTests : SceneTest
         host.Run("swipe -4 3");
         host.Run("release");
         Assert.Equal(0, Turn(0, Yaw()), 3);
+        host.Run("swipe 4 3");
+        Input.SetTouches(new Touch { phase = TouchPhase.Canceled });
+        host.Run("frames 2");
+        Assert.Equal(-7.5, Turn(0, Yaw()), 3);
 
         host.Run("land deadly");
         host.Run("swipe 4 3");
-        Assert.Equal(0, Turn(0, Yaw()), 3);
+        Assert.Equal(-7.5, Turn(0, Yaw()), 3);
     }
 
     [Fact]
