@@ -20,7 +20,7 @@ public class Host
 
     public Host()
     {
-        foreach (var name in GameController.platformPerfabs.Distinct())
+        foreach (var name in GameController.platformPrefabs.Distinct())
             Resources.Add(name, Ring(name));
         Resources.Add("Tuya", new GameObject("Tuya"));
         Resources.Add("PlusPiontPrefab", Popup<PPController>("PlusPiontPrefab", new Vector3(-2, 425, 0), new Color(1, 0.75f, 0.03f, 1)));

@@ -15,7 +15,7 @@ public class GameController : MonoBehaviour
     /// These names are Resources paths, and with "(Clone)" added they are also pool keys. Indices 0
     /// to 6 repeat at 7 to 13.
     /// </summary>
-    public static string[] platformPerfabs = { "C_00", "C_01", "C_02", "C_03", "C_04", "C_05", "C_06", "C_00", "C_01", "C_02", "C_03", "C_04", "C_05", "C_06", "C_07", "M_00", "M_01", "M_02", "M_03", "W_00" };
+    public static string[] platformPrefabs = { "C_00", "C_01", "C_02", "C_03", "C_04", "C_05", "C_06", "C_00", "C_01", "C_02", "C_03", "C_04", "C_05", "C_06", "C_07", "M_00", "M_01", "M_02", "M_03", "W_00" };
 
     private void Awake()
     {
@@ -50,19 +50,19 @@ public class GameController : MonoBehaviour
         if (lvhard < 10)
         {
             var platform = (int)Mathf.Ceil(Random.Range(0f, 7f));
-            return (platformPerfabs[platform]);
+            return (platformPrefabs[platform]);
         }
         else
         {
             // Gives 8 to 19, and 7 only on an exact 7, so the last entry W_00 can be drawn.
-            var t = (int)Mathf.Ceil(Random.Range(7f, platformPerfabs.Length-1));
-            return (platformPerfabs[t]);
+            var t = (int)Mathf.Ceil(Random.Range(7f, platformPrefabs.Length-1));
+            return (platformPrefabs[t]);
         }
     }
 
-    public void PrefabsSpawner(Vector3 swpanPos,int hardLv)
+    public void PrefabsSpawner(Vector3 spawnPos,int hardLv)
     {
-        GetComponent<ObjectPool>().Get(instance.SetPrefabs(hardLv), swpanPos, instance.RandomEulerAngles(), transform);
+        GetComponent<ObjectPool>().Get(instance.SetPrefabs(hardLv), spawnPos, instance.RandomEulerAngles(), transform);
     }
     public void TuyaSpawner (Vector3 cPoint,Quaternion rQua, Transform parent)
     {

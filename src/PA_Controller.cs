@@ -51,7 +51,7 @@ public class PA_Controller : MonoBehaviour
             }
         }
     }
-    private void BrokingPostion()
+    private void BrokingPosition()
     {
         for (int i = 0; i < childTs.Length; i++)
         {
@@ -69,7 +69,7 @@ public class PA_Controller : MonoBehaviour
         // set from outside.
         if (timeCount<0.4f)
         {
-            BrokingPostion();
+            BrokingPosition();
             timeCount += Time.deltaTime;
         }
         else
@@ -145,7 +145,7 @@ public class PA_Controller : MonoBehaviour
             }
         }
     }
-    public void ChangToPlayerColor()
+    public void ChangeToPlayerColor()
     {
         for(int i=0;i<childMrs.Length;i++)
         {

@@ -35,7 +35,7 @@ public class PlayerController : MonoBehaviour
                 UIctrl.LBQ();
                 UIctrl.PointPlus(continuous);
                 continuous = 1;
-                pOther.transform.GetComponentInParent<PA_Controller>().ChangToPlayerColor();
+                pOther.transform.GetComponentInParent<PA_Controller>().ChangeToPlayerColor();
                 pOther.transform.GetComponentInParent<PA_Controller>().BrokingEurAngles();
                 pOther.transform.GetComponentInParent<PA_Controller>().isBroking = true;
                 animator.SetTrigger("Jump");

@@ -11,7 +11,7 @@ public class UIController : MonoBehaviour
     private int point;
     public GameObject screen;
     public GameObject bestP;
-    private Text poinCount;
+    private Text pointCount;
     public ObjectPool ObjPool;
 
     void Start()
@@ -28,7 +28,7 @@ public class UIController : MonoBehaviour
         }
 
         point = 0;
-        poinCount = GetComponentInChildren<Text>();
+        pointCount = GetComponentInChildren<Text>();
         bestP.GetComponent<Text>().text = "最佳: " + bestPbyint;
     }
 
@@ -37,7 +37,7 @@ public class UIController : MonoBehaviour
         // Keeps the size of the last award, separate from the running total.
         ppCount = i;
         point += i;
-        poinCount.text = point.ToString();
+        pointCount.text = point.ToString();
     }
 
     public void SetDieScreen()

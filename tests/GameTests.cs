@@ -42,7 +42,7 @@ public class GameTests : SceneTest
     {
         var rings = Rings();
         Assert.Equal(new[] { -2.5f, -4f, -5.5f, -7f, -8.5f, -10f, -11.5f }, rings.Select(r => r.transform.position.y));
-        Assert.All(rings, r => Assert.Contains(r.name, GameController.platformPerfabs.Select(p => p + "(Clone)")));
+        Assert.All(rings, r => Assert.Contains(r.name, GameController.platformPrefabs.Select(p => p + "(Clone)")));
         Assert.Contains("| best \"最佳: 0\" shown |", host.Screen());
 
         File.WriteAllText(BestFile, "42");
@@ -196,7 +196,7 @@ public class GameTests : SceneTest
     {
         var game = host.Controller.GetComponent<GameController>();
         var low = Enumerable.Range(0, 2000).Select(_ => game.SetPrefabs(9)).ToHashSet();
-        Assert.Subset(GameController.platformPerfabs.Take(7).ToHashSet(), low);
+        Assert.Subset(GameController.platformPrefabs.Take(7).ToHashSet(), low);
         var high = Enumerable.Range(0, 2000).Select(_ => game.SetPrefabs(10)).ToHashSet();
         Assert.Contains("C_07", high);
         Assert.Contains(high, name => name.StartsWith("M_"));
