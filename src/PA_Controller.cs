@@ -78,12 +78,12 @@ public class PA_Controller : MonoBehaviour
             timeCount = 0;
             ResetPlatform();
             //销毁子物体buff
-            var FlyEnemyObj = GetComponentsInChildren<Transform>();
-            for (int i = 0; i < FlyEnemyObj.Length; i++)
+            var children = GetComponentsInChildren<Transform>();
+            for (int i = 0; i < children.Length; i++)
             {
-                if (FlyEnemyObj[i].name.Substring(0, 2) == "Tu")
+                if (children[i].name.Substring(0, 2) == "Tu")
                 {
-                    GameObject.Find("GameController").GetComponent<ObjectPool>().Return(FlyEnemyObj[i].gameObject);
+                    GameObject.Find("GameController").GetComponent<ObjectPool>().Return(children[i].gameObject);
                 }
             }
             // Tag "Aplatform" gets the alive material and every other piece the die material,

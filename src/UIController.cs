@@ -65,8 +65,8 @@ public class UIController : MonoBehaviour
 
     public void LBQ()
     {
-        GameObject PPObj = ObjPool.Get("LBQPrefab", gameObject.transform) as GameObject;
-        PPObj.GetComponent<LBQController>().lbqOn = true;
+        GameObject LBQObj = ObjPool.Get("LBQPrefab", gameObject.transform) as GameObject;
+        LBQObj.GetComponent<LBQController>().lbqOn = true;
     }
 
     public void SetBestP()
