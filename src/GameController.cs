@@ -39,8 +39,7 @@ public class GameController : MonoBehaviour
 
         // The yaw is applied through randomer and read back as a quaternion; randomer keeps that
         // rotation afterwards.
-        Vector3 vectorA = new Vector3(0, Random.Range(0f, 360f), 0);
-        randomer.transform.eulerAngles = vectorA;
+        randomer.transform.eulerAngles = new Vector3(0, Random.Range(0f, 360f), 0);
         return randomer.transform.rotation;
     }
     public string SetPrefabs(int lvhard) 
@@ -78,8 +77,7 @@ public class GameController : MonoBehaviour
         UIctrl.SetBestP();
         Time.timeScale = 0;
         GetComponent<TouchTest>().isDie = true;
-        PA_Controller[] temp = GetComponentsInChildren<PA_Controller>();
-        foreach (PA_Controller t in temp)
+        foreach (PA_Controller t in GetComponentsInChildren<PA_Controller>())
         {
             t.timeCount = 0.5f;
         }

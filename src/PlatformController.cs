@@ -206,7 +206,7 @@ public class PlatformController : MonoBehaviour
         // Mirrors x for export; MeshToString swaps the triangle winding to match.
         scale = new Vector3((-1) * scale.x, scale.y, scale.z);
         MeshFilter mf = GetComponent<MeshFilter>();
-        MeshToFile(mf, "Platform_", "" + transform.name, scale);
+        MeshToFile(mf, "Platform_", transform.name, scale);
     }
     private void MeshToFile(MeshFilter mf, string datPath, string name, Vector3 scale)
     {
